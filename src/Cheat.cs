@@ -37,6 +37,8 @@ public class Cheat : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - 30, Screen.height / 2 + 120, 60, 40), "Restart"))
             {
+                Time.timeScale = 1;
+                MouseLook.canControl = true;
                 Application.LoadLevel(Application.loadedLevel);
             }
         }
