@@ -183,7 +183,8 @@ public static class Physics
 				else if (contacts.Add((a, b)))
 				{
 					// it has just begun to touch
-					a.gameObject.SendMessage(a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter", a.isTrigger || b.isTrigger ? b : new Collision(b.gameObject));
+					bool trigger = a.isTrigger || b.isTrigger;
+					a.gameObject.SendMessage(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? b : new Collision(b.gameObject));
 				}
 			}
 		}
