@@ -1,4 +1,4 @@
-// the game's jobs, run through the example's level and frames
+// the game's rules, run through the example's level and frames
 using UnityEngine;
 using Xunit;
 
